@@ -76,10 +76,10 @@ namespace Quanotra.Agenda
 				this.Paint(MainWindow.Tool.CustomerClear,  selectionMode);
 				this.Paint(MainWindow.Tool.CustomerHoliday,selectionMode);
 				// One cursor per article for each mode, with tool codes taken as consecutive
-				// values after Articles.
+				// values from CustomerCommandFirst.
 				for ( int j=0 ; j<File.SettingsArticles.Count ; j++ )
 				{
-					MainWindow.Tool code = MainWindow.Tool.Articles + j;
+					MainWindow.Tool code = MainWindow.Tool.CustomerCommandFirst + j;
 					this.Paint(code, selectionMode);
 				}
 			}

@@ -53,9 +53,9 @@ namespace Quanotra.Agenda
 
 			// Commands outside the article range, or with no matching article, fall back to a
 			// single white colour so the list is never empty.
-			if ( command >= Day.Command.Article1 && command <= Day.Command.Article51 )
+			if ( command >= Day.Command.CustomerCommandFirst && command <= Day.Command.CustomerCommandLast )
 			{
-				int rank = command - Day.Command.Article1;
+				int rank = command - Day.Command.CustomerCommandFirst;
 				if ( rank >= 0 && rank < File.settingsArticles.Count )
 				{
 					Article article = File.settingsArticles[rank];
@@ -514,7 +514,7 @@ namespace Quanotra.Agenda
 				}
 				else
 				{
-					int rank = day.CustomerCommand-Day.Command.Article1;
+					int rank = day.CustomerCommand-Day.Command.CustomerCommandFirst;
 					if ( rank >= 0 && rank < File.settingsArticles.Count )
 					{
 						Article letter = File.settingsArticles[rank];
@@ -656,7 +656,7 @@ namespace Quanotra.Agenda
 					if ( rank >= 0 && rank < File.settingsArticles.Count )
 					{
 						// A letter with no matching article leaves the command at its default.
-						day.CustomerCommand = Day.Command.Article1 + rank;
+						day.CustomerCommand = Day.Command.CustomerCommandFirst + rank;
 					}
 				}
 

@@ -245,6 +245,10 @@ namespace Quanotra.Agenda
 			DayTextClosed,
 			DayFirmHolidaySlash,
 			DayCustomerHolidaySlash,
+			ButtonSelected,		// texte d'un bouton d'outil sélectionné
+			ButtonNormalBack,	// texte d'un bouton d'outil non sélectionné
+			Green,			// mode de sélection choisi
+			WheelB,			// mode de sélection non choisi
 		}
 
 		public static Color RealColor(ColorType color)
@@ -329,6 +333,22 @@ namespace Quanotra.Agenda
 
 				case ColorType.DayCustomerHolidaySlash:  // symbole d'un jour férié du client
 					r = 255; g = 0; b = 0;
+					break;
+
+				case ColorType.ButtonSelected:  // jaune
+					r = 255; g = 220; b = 130;
+					break;
+
+				case ColorType.ButtonNormalBack:  // gris clair
+					r = 235; g = 235; b = 235;
+					break;
+
+				case ColorType.Green:  // vert
+					r = 140; g = 210; b = 120;
+					break;
+
+				case ColorType.WheelB:  // bleu gris
+					r = 200; g = 210; b = 225;
 					break;
 
 				// Bright green makes an enum value without a case visible on screen.

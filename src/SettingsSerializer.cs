@@ -70,7 +70,7 @@ namespace Quanotra.Agenda
 			output.Insert(1, string.Format("// {0}", DateTime.Now));
 			output.Insert(2, "");
 
-			File.WriteAllLines(path, output.ToArray(), System.Text.Encoding.Default);
+			System.IO.File.WriteAllLines(path, output.ToArray(), System.Text.Encoding.Default);
 		}
 
 
@@ -86,7 +86,7 @@ namespace Quanotra.Agenda
 				return new T();
 			}
 
-			var lines = File.ReadAllLines(path, System.Text.Encoding.Default);
+			var lines = System.IO.File.ReadAllLines(path, System.Text.Encoding.Default);
 			
 			var errorMessages = new List<string>();
 			var dict = ReadDictionary(lines, error => errorMessages.Add(error));

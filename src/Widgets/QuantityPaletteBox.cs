@@ -37,7 +37,7 @@ namespace Quanotra.Agenda.Widgets
 						QuantityButton enfant = new QuantityButton ();
 
 						// Invariant culture keeps the names identical across regional settings.
-						enfant.Name   = QuantityPaletteBox.ChildrenName+i.ToString(CultureInfo.InvariantCulture);
+						enfant.Name   = this.ChildrenName+i.ToString(CultureInfo.InvariantCulture);
 						enfant.Bounds = this.ChildrenBounds(i);
 						enfant.Parent = this;
 						this.EventsConnect (enfant);

@@ -37,7 +37,7 @@ namespace Quanotra.Agenda.Widgets
 						GlyphButton enfant = new GlyphButton ();
 
 						// Invariant culture keeps the names the same under every regional setting.
-						enfant.Name   = SelectionPaletteBox.ChildrenName+i.ToString(CultureInfo.InvariantCulture);
+						enfant.Name   = this.ChildrenName+i.ToString(CultureInfo.InvariantCulture);
 						// Position depends on the box width at the moment of creation.
 						enfant.Bounds = this.ChildrenBounds(i);
 						enfant.Parent = this;

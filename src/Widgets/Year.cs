@@ -722,7 +722,7 @@ namespace Quanotra.Agenda.Widgets
 				if ((int)day.CustomerCommand >= 1 && (int)day.CustomerCommand <= 51)
 				{
 					int rank = (int)day.CustomerCommand-1;
-					this.UsedToolsAdd(MainWindow.Tool.Article0+rank);
+					this.UsedToolsAdd(MainWindow.Tool.CustomerCommandFirst+rank);
 					return;
 				}
 			}
