@@ -42,6 +42,33 @@ namespace Quanotra.Agenda.Tests
 			return path;
 		}
 
+		public static readonly int NextYear = DateTime.Now.Year+1;
+
+		/// <summary>
+		/// The three files as the host program hands them on: this settings INI, and firm and
+		/// customer year files that don't exist yet.
+		/// </summary>
+		public static string[] Files(params string[] settings)
+		{
+			string folder = Path(Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			string ini = System.IO.Path.Combine(folder, "settings.ini");
+			System.IO.File.WriteAllLines(ini, settings);
+			return new[] { ini, System.IO.Path.Combine(folder, "firm.txt"), System.IO.Path.Combine(folder, "customer.txt") };
+		}
+
+		/// <summary>
+		/// The first Monday to Friday from that date on.
+		/// </summary>
+		public static int Weekday(int year, int month, int day)
+		{
+			while (new DateTime(year, month, day).DayOfWeek == DayOfWeek.Saturday || new DateTime(year, month, day).DayOfWeek == DayOfWeek.Sunday)
+			{
+				day++;
+			}
+			return day;
+		}
+
 		public static string AgendaIni
 		{
 			get { return File.Path("agenda.ini"); }
@@ -61,6 +88,8 @@ namespace Quanotra.Agenda.Tests
 				MainWindow.settingsMainParam.Clear();
 				MainWindow.settingsMainPalette.Clear();
 			}
+			// As in a new process, no settings are left from an earlier run.
+			File.SettingsRead(Write("empty.ini"));
 			failure = null;
 
 			Timer start = new Timer { Interval = 10 };

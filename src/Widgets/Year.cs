@@ -255,7 +255,7 @@ namespace Quanotra.Agenda.Widgets
 							}
 							else
 							{
-								command = string.Format("Commande de {1} articles \"{0}\"", desc, day.CustomerQuantity.ToString());
+								command = string.Format("Commande de {1} articles \"{0}\"", desc, day.CustomerQuantity);
 							}
 							info.Add("article", command);
 						}
