@@ -27,6 +27,7 @@ namespace Quanotra.Agenda.Tests
 			// agenda.ini goes to $XDG_CONFIG_HOME/Quanotra/Agenda under Mono.
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path("config"));
 			Application.ThreadException += (s, e) => failure = failure ?? e.Exception;
+			AppDomain.CurrentDomain.ProcessExit += (s, e) => System.IO.Directory.Delete(root, true);
 		}
 
 		public static string Path(string name)
@@ -58,11 +59,35 @@ namespace Quanotra.Agenda.Tests
 		}
 
 		/// <summary>
+		/// A year file as the host program writes it: one line a year, "YYYY:" then two
+		/// characters a day (quantity letter, then article letter or firm mark) for 366 days.
+		/// </summary>
+		public static void YearFile(string path, int first, int last, Func<DateTime, string> code)
+		{
+			var lines = new List<string>();
+			for (int year = first; year <= last; year++)
+			{
+				var line = new System.Text.StringBuilder(year + ":");
+				for (int i = 0; i < 366; i++)
+				{
+					line.Append(code(new DateTime(year, 1, 1).AddDays(i)));
+				}
+				lines.Add(line.ToString());
+			}
+			System.IO.File.WriteAllLines(path, lines);
+		}
+
+		public static bool IsWeekend(DateTime date)
+		{
+			return date.DayOfWeek == DayOfWeek.Saturday || date.DayOfWeek == DayOfWeek.Sunday;
+		}
+
+		/// <summary>
 		/// The first Monday to Friday from that date on.
 		/// </summary>
 		public static int Weekday(int year, int month, int day)
 		{
-			while (new DateTime(year, month, day).DayOfWeek == DayOfWeek.Saturday || new DateTime(year, month, day).DayOfWeek == DayOfWeek.Sunday)
+			while (IsWeekend(new DateTime(year, month, day)))
 			{
 				day++;
 			}
@@ -204,9 +229,9 @@ namespace Quanotra.Agenda.Tests
 			{
 				found = new Dictionary<int, Point>();
 				var all = new Dictionary<int, List<Point>>();
-				for (int y = 0; y < year.Height; y += 4)
+				for (int y = 0; y < year.Height; y += 5)
 				{
-					for (int x = 0; x < year.Width; x += 4)
+					for (int x = 0; x < year.Width; x += 5)
 					{
 						Mouse(year, "MouseMove", Args(new Point(x, y)));
 						int hovered = year.Days.FindIndex(d => d.IsMouseHovered);
