@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Quanotra.Agenda.Tests
@@ -9,7 +10,7 @@ namespace Quanotra.Agenda.Tests
 	public class BitmapTests
 	{
 		[Fact]
-		public void GenerateYes_WritesTheYearAsTheExtensionSaysAndExitsWithoutAWindow()
+		public async Task GenerateYes_WritesTheYearAsTheExtensionSaysAndExitsWithoutAWindow()
 		{
 			string image = Harness.Path("year.png");
 			string[] files = Harness.Files(
@@ -34,7 +35,7 @@ namespace Quanotra.Agenda.Tests
 					process.Kill();
 				}
 				Assert.True(exited);
-				Assert.DoesNotContain("Exception", error.Result);
+				Assert.DoesNotContain("Exception", await error);
 				Assert.Equal(0, process.ExitCode);
 			}
 
