@@ -142,7 +142,7 @@ namespace Quanotra.Agenda.Tests
 				foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !(f is MainWindow)).ToList())
 				{
 					failure = failure ?? new Exception("A dialog was left open: " + dialog.Text);
-					dialog.Close();
+					dialog.DialogResult = DialogResult.No;
 				}
 			};
 			start.Start();
