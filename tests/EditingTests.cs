@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using Quanotra.Agenda.Structs;
 using Quanotra.Agenda.Widgets;
 using Xunit;
 using Day = Quanotra.Agenda.Structs.Day;
