@@ -250,8 +250,8 @@ namespace Quanotra.Agenda
 			File.settingsQuantities = new List<Quantity>();
 
 			// QuantityRangeMax is capped at 10. When it is zero or missing, quantities come from
-			// the QUANTITY section letters; otherwise they are "1" to max, letter and number
-			// alike.
+			// the QUANTITY section letters; otherwise they are "1" to max, with the letters "1" to
+			// "9" and "A" for 10, so each stays one character in the year files.
 			int max = System.Math.Min(Quanotra.Agenda.Misc.GetInt(File.SettingsGet("QUANTITY", "QuantityRangeMax")), 10);
 			if ( max == 0 )
 			{
@@ -272,7 +272,7 @@ namespace Quanotra.Agenda
 				for ( int i = 1 ; i <= max ; i++ )
 				{
 					Quantity quantity = new Quantity();
-					quantity.Letter = i.ToString( System.Globalization.CultureInfo.InvariantCulture );
+					quantity.Letter = i.ToString( "X", System.Globalization.CultureInfo.InvariantCulture );
 					quantity.Number = i.ToString( System.Globalization.CultureInfo.InvariantCulture );
 					File.settingsQuantities.Add(quantity);
 				}
@@ -374,8 +374,13 @@ namespace Quanotra.Agenda
 			}
 			catch
 			{
-				// Without a readable file, six years are built: from two years back to three years
-				// ahead of the current year.
+				File.yearCustomerLines = new string[0];
+			}
+
+			if ( File.yearCustomerLines.Length == 0 )
+			{
+				// Without a readable file, or with an empty one, six years are built: from two
+				// years back to three years ahead of the current year.
 				File.yearCustomerLines = new string[6];
 				for ( int i = 0 ; i < File.yearCustomerLines.Length ; i++ )
 				{
@@ -410,7 +415,13 @@ namespace Quanotra.Agenda
 			}
 			catch
 			{
-				// Without a readable file, one line per year from 2000 to 2099 is built.
+				File.yearFirmLines = new string[0];
+			}
+
+			if ( File.yearFirmLines.Length == 0 )
+			{
+				// Without a readable file, or with an empty one, one line per year from 2000 to
+				// 2099 is built.
 				File.yearFirmLines = new string[100];
 				for ( int i = 0 ; i < File.yearFirmLines.Length ; i++ )
 				{

@@ -95,6 +95,24 @@ namespace Quanotra.Agenda.Tests
 				Assert.True(days[closed].IsFirmClosed && !days[closed].IsFirmHoliday);
 				Assert.Equal(3, days.Count(d => d.CustomerCommand != Day.Command.CustomerFree || d.IsFirmHoliday || d.IsFirmClosed != (d.Date.DayOfWeekRank >= 5)));
 			});
+
+			// Up to QuantityRangeMax=10, each quantity is saved in one character, so the days
+			// after a quantity of 10 stay in place.
+			string[] range = Harness.Files(settings.Take(5).Concat(new[] { "QuantityRangeMax=10" }).ToArray());
+			Harness.Run(range, window =>
+			{
+				Year year = Harness.Find<Year>(window, "year");
+				Harness.Click(Harness.Find<Control>(window, "QuantityButton9"));
+				Harness.Click(year, article);
+				Harness.Click(year, article+1);
+				Harness.Click(Harness.Find<Control>(window, "buttonOK"));
+			});
+			Harness.Run(range, window =>
+			{
+				Day[] days = Harness.Find<Year>(window, "year").Days.ToArray();
+				Assert.All(new[] { days[article], days[article+1] }, d => Assert.Equal("10", d.CustomerQuantity));
+				Assert.Equal(Day.Command.CustomerCommandFirst, days[article+1].CustomerCommand);
+			});
 		}
 
 		[Fact]
@@ -125,6 +143,13 @@ namespace Quanotra.Agenda.Tests
 				Enumerable.Range(now-3, 8).Select(File.YearCustomerIsExist));
 			Assert.Equal(Day.Command.CustomerHoliday, File.YearGetDays(now-2).Single(d => d.Date.Month == 6 && d.Date.Day == 1).CustomerCommand);
 			Assert.All(File.YearGetDays(now+1), d => Assert.Equal(Day.Command.CustomerFree, d.CustomerCommand));
+
+			// An empty year file is read as a missing one.
+			System.IO.File.WriteAllText(path, "");
+			File.YearCustomerRead(path);
+			File.YearFirmRead(path);
+			Assert.True(File.YearCustomerIsExist(now-2) && File.YearCustomerIsExist(now+3));
+			Assert.Contains(File.YearGetDays(now), d => d.IsFirmClosed);
 		}
 
 		[Fact]
