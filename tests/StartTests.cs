@@ -92,6 +92,13 @@ namespace Quanotra.Agenda.Tests
 				Assert.True(window.MainIsFirm);
 				Assert.Equal("Fiduciaire Dupont", Harness.Text(window, "labelClient"));
 			});
+
+			// A ShowDate without its year is the next one to come.
+			DateTime past = DateTime.Today.AddMonths(-2);
+			Harness.Run(Harness.Files("[DATA]", "ShowDate=1." + past.Month), window =>
+			{
+				Assert.Equal((past.Year+1).ToString(), Harness.Text(window, "labelYear"));
+			});
 		}
 
 		[Fact]

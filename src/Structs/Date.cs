@@ -432,10 +432,15 @@ namespace Quanotra.Agenda.Structs
                 int m = Misc.GetInt(args[1]);
 
                 // Compared against the month after any shift made for the day. In March, "5.11"
-                // gives 5.11 of last year.
-                if (m > month)  // month later than our month?
+                // gives 5.11 of last year, or of this year when the date must be in the future,
+                // where "5.2" gives 5.2 of next year.
+                if (!future && m > month)  // month later than our month?
                 {
                     year--;  // previous year
+                }
+                else if (future && m < month)  // month earlier than our month?
+                {
+                    year++;  // next year
                 }
 
                 month = m;
