@@ -770,8 +770,8 @@ namespace Quanotra.Agenda
 						for ( int i = 0; i < this.articles.Count; i++ )
 						{
 							// The last part is joined with " et " and earlier ones with ", "; e.g.
-							// parts A, B, C give "A, B et C".
-							if ( i == this.articles.Count-1 )
+							// parts A, B, C give "A, B et C", and a single part stands alone.
+							if ( i == this.articles.Count-1 && i > 0 )
 							{
 								builder.Append(" et ");
 							}

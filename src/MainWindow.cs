@@ -129,8 +129,8 @@ namespace Quanotra.Agenda
 					// parsing. A value of 0 becomes 20 in GenerateBitmap.
 					int captionP = Misc.GetInt(captionWidth.Replace("%", ""));
 
-					GenerateBitmap(dx, dy, headerText, captionPosition, captionP, filename);
-					System.Environment.Exit(0);	// ne pas ouvrir la fenêtre GUI
+					bool saved = GenerateBitmap(dx, dy, headerText, captionPosition, captionP, filename);
+					System.Environment.Exit(saved ? 0 : 1);	// ne pas ouvrir la fenêtre GUI
 				}
 			}
 
@@ -728,7 +728,7 @@ namespace Quanotra.Agenda
 		{
 			// Saving on close happens only when the files came from the command line and the year
 			// was changed.
-			if ( this.year.IsDirty && Program.args.Count >= 2 )
+			if ( this.year.IsDirty && Program.args.Count >= 3 )
 			{
 				DialogResult result;
 
@@ -1469,8 +1469,8 @@ namespace Quanotra.Agenda
 
 			try
 			{
-				// A failed save is reported only through the return value. The constructor ignores
-				// it and exits with code 0 either way.
+				// A failed save is reported through the return value; the constructor then exits
+				// with code 1.
 				bitmap.Save(filename, File.BitmapType(filename));
 			}
 			catch
