@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
@@ -201,6 +202,23 @@ namespace Quanotra.Agenda.Tests
 				Assert.EndsWith(nice(today) + ", aujourd'hui", hover(today).Split('|')[1]);
 				Harness.Click(Harness.Find<Control>(window, "buttonPrevYear"));
 				Assert.EndsWith(", passé", hover(new DateTime(today.Year-1, 6, 1)).Split('|')[1]);
+
+				// In a widget larger than the days need, they are drawn centred, and the mouse
+				// finds the day drawn under it: the right edge of a Monday stays on it.
+				Size exact;
+				int pen;
+				year.YearExactSize(year.Size, out exact, out pen);
+				year.Size = exact;
+				int day = year.Days.FindIndex(d => d.Date.Month == 6 && d.Date.DayOfWeekRank == 0);
+				Point centre = Harness.Place(year, day);
+				int right = centre.X;
+				while ( Harness.Hover(year, new Point(right+1, centre.Y)) == day )
+				{
+					right++;
+				}
+				// 20 pixels more hold the same days, drawn 10 pixels further right and down.
+				year.Size = exact + new Size(20, 20);
+				Assert.Equal(day, Harness.Hover(year, new Point(right+10, centre.Y+10)));
 			});
 		}
 

@@ -211,6 +211,15 @@ namespace Quanotra.Agenda.Tests
 		}
 
 		/// <summary>
+		/// Moves the mouse to that point and gives the day hovered there, or -1.
+		/// </summary>
+		public static int Hover(Year year, Point point)
+		{
+			Mouse(year, "MouseMove", Args(point));
+			return year.Days.FindIndex(d => d.IsMouseHovered);
+		}
+
+		/// <summary>
 		/// Index of a date of the shown year in Year.Days.
 		/// </summary>
 		public static int Day(Year year, int day, int month)
@@ -221,7 +230,7 @@ namespace Quanotra.Agenda.Tests
 		/// <summary>
 		/// Where a day lies on the widget, found by moving the mouse over it.
 		/// </summary>
-		static Point Place(Year year, int day)
+		public static Point Place(Year year, int day)
 		{
 			string key = year.Size + "/" + year.FirstDay.Year;
 			Dictionary<int, Point> found;

@@ -23,6 +23,7 @@ namespace Quanotra.Agenda.Widgets
 			this.headerHeight = 20;
 			this.margins = 4;
 			this.isExpanded = true;
+			this.UpdateWidgets ();
 		}
 
 		protected override void Dispose(bool disposing)

@@ -819,7 +819,10 @@ namespace Quanotra.Agenda.Widgets
 			Size exactSize;
 			int penWidth;
 			this.YearExactSize(this.Size, out exactSize, out penWidth);
-			Rectangle rect = new Rectangle(0, 0, exactSize.Width, exactSize.Height);
+			// Centred as in OnPaint, so a hit falls on the day drawn under the mouse.
+			int ox = (this.Size.Width-exactSize.Width)/2;
+			int oy = (this.Size.Height-exactSize.Height)/2;
+			Rectangle rect = new Rectangle(ox, oy, exactSize.Width, exactSize.Height);
 			return this.DetectMonths(mx, my, rect);
 		}
  
