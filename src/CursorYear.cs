@@ -98,6 +98,8 @@ namespace Quanotra.Agenda
 
 			IntPtr intPtr = image.GetHicon();
 			Cursor cursor = new Cursor(intPtr);
+			graphics.Dispose();
+			image.Dispose();
 
 			string name = this.GetInternalName(tool, selectionMode);
 			// The key format must match GetInternalName, as used in GetExact.
@@ -160,6 +162,8 @@ namespace Quanotra.Agenda
 
 			Pen pen = new Pen(Misc.RealColor(Misc.ColorType.Black));
 			graphics.DrawRectangle(pen, rect);
+			brush.Dispose();
+			pen.Dispose();
 		}
 
 		// Dessine la flèche de la souris.
@@ -172,12 +176,18 @@ namespace Quanotra.Agenda
 			GraphicsPath path = this.PathArrow(graphics, CursorYear.arrowShadowCx, CursorYear.arrowShadowCy);
 			graphics.FillPath(brush, path);  // ombre
 			graphics.DrawPath(penShadow, path);  // ombre
+			brush.Dispose();
+			penShadow.Dispose();
+			path.Dispose();
 
 			brush = new SolidBrush(Misc.RealColor(Misc.ColorType.White));
 			Pen pen = new Pen(Misc.RealColor(Misc.ColorType.Black));
 			path = this.PathArrow(graphics, CursorYear.arrowCx, CursorYear.arrowCy);
 			graphics.FillPath(brush, path);
 			graphics.DrawPath(pen, path);
+			brush.Dispose();
+			pen.Dispose();
+			path.Dispose();
 		}
 
 		// Retourne le contour de la flèche de la souris.

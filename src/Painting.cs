@@ -128,6 +128,11 @@ namespace Quanotra.Agenda
                 colorRect.Height - 1));
             //Dessine un rectangle noir contournant l'ensemble de la description
             graphics.DrawRectangle(pen, new Rectangle(rect.X, rect.Y, rect.Width - 1, rect.Height - 1));
+
+            font.Dispose();
+            textBrush.Dispose();
+            format.Dispose();
+            pen.Dispose();
         }
         //Dessin le logo du rectangle de description
         public static void PaintToolGlyph(Graphics graphics, Rectangle rect, MainWindow.Tool tool)
@@ -150,6 +155,7 @@ namespace Quanotra.Agenda
 
                 crayon = new Pen(Misc.RealColor(Misc.ColorType.DayFirmHolidaySlash), t);
                 graphics.DrawLine(crayon, rect.X, rect.Y + rect.Height, rect.X + rect.Width, rect.Y);
+                crayon.Dispose();
             }
             else if (tool == MainWindow.Tool.CustomerHoliday)
             {
@@ -157,6 +163,7 @@ namespace Quanotra.Agenda
 
                 crayon = new Pen(Misc.RealColor(Misc.ColorType.DayCustomerHolidaySlash), t);
                 graphics.DrawLine(crayon, rect.X, rect.Y, rect.X + rect.Width, rect.Y + rect.Height);
+                crayon.Dispose();
             }
             else if (tool == MainWindow.Tool.FirmClear ||
                 tool == MainWindow.Tool.CustomerClear)
@@ -166,7 +173,7 @@ namespace Quanotra.Agenda
                 crayon = new Pen(Misc.RealColor(Misc.ColorType.Black));
                 graphics.DrawLine(crayon, rect.X, rect.Y + rect.Height, rect.X + rect.Width, rect.Y);
                 graphics.DrawLine(crayon, rect.X, rect.Y, rect.X + rect.Width, rect.Y + rect.Height);
-
+                crayon.Dispose();
             }
         }
 
@@ -180,6 +187,7 @@ namespace Quanotra.Agenda
 
                 brush = new SolidBrush(Misc.RealColor(Misc.ColorType.White));
                 graphics.FillRectangle(brush, rect);
+                brush.Dispose();
             }
             else
             {
@@ -187,6 +195,7 @@ namespace Quanotra.Agenda
                 // ones on top of earlier ones.
                 SolidBrush baseBrush = new SolidBrush(colors[0]);
                 graphics.FillRectangle(baseBrush, rect);
+                baseBrush.Dispose();
                 
                 //Creating of triangle / Polygons
                 Point p1, p2, p3;
@@ -249,6 +258,7 @@ namespace Quanotra.Agenda
                     SolidBrush brush;
                     brush = new SolidBrush(Color.FromArgb(255, 0, 0));
                     graphics.FillRectangle(brush, rect);
+                    brush.Dispose();
                 }
             }
         }
@@ -289,6 +299,8 @@ namespace Quanotra.Agenda
             path.CloseFigure();
             SolidBrush brushP2 = new SolidBrush(color);
             graphics.FillPath(brushP2, path);
+            brushP2.Dispose();
+            path.Dispose();
         }
 
         private static void PaintPolygone(Graphics graphics, Point p1, Point p2, Point p3, Point p4, Color color)
@@ -306,6 +318,8 @@ namespace Quanotra.Agenda
             path.CloseFigure();
             SolidBrush brushP2 = new SolidBrush(color);
             graphics.FillPath(brushP2, path);
+            brushP2.Dispose();
+            path.Dispose();
         }
 
         private static void PaintPolygone(Graphics graphics, Point p1, Point p2, Point p3, Point p4, Point p5, Point p6, Color color)
@@ -325,6 +339,8 @@ namespace Quanotra.Agenda
             path.CloseFigure();
             SolidBrush brushP2 = new SolidBrush(color);
             graphics.FillPath(brushP2, path);
+            brushP2.Dispose();
+            path.Dispose();
         }
 
         // The colors of the tool, depending of its nature (symbolic caption on

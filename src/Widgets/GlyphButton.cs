@@ -185,6 +185,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.Previous)	// ←
@@ -204,6 +205,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.Next)	// →
@@ -222,12 +224,15 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.Help)
 			{
 				rect.Offset (4, 2);
-				pe.Graphics.DrawString ("?", new Font ("Microsoft Sans Serif", rect.Height/2, FontStyle.Bold), brush, rect);
+				Font font = new Font ("Microsoft Sans Serif", rect.Height/2, FontStyle.Bold);
+				pe.Graphics.DrawString ("?", font, brush, rect);
+				font.Dispose ();
 			}
 
 			if (this.type == GlyphType.Clear)
@@ -236,6 +241,7 @@ namespace Quanotra.Agenda.Widgets
 				rect.Inflate (-6, -6);
 				pe.Graphics.DrawLine (pen, new Point (rect.Left, rect.Top), new Point (rect.Right, rect.Bottom));
 				pe.Graphics.DrawLine (pen, new Point (rect.Right, rect.Top), new Point (rect.Left, rect.Bottom));
+				pen.Dispose ();
 			}
 
 			// Points are in the 20x20 grid of Coord: an open circle, then a corner hook at its
@@ -264,6 +270,7 @@ namespace Quanotra.Agenda.Widgets
 				pts[1] = GlyphButton.Coord (rect, 16, 9);
 				pts[2] = GlyphButton.Coord (rect, 12, 9);
 				pe.Graphics.DrawLines (pen, pts);
+				pen.Dispose ();
 			}
 
 			if (this.type == GlyphType.MoveLeft)
@@ -276,6 +283,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.MoveRight)
@@ -288,6 +296,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.MoveUp)	// monte
@@ -300,6 +309,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.MoveDown)	// descend
@@ -312,6 +322,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			// Two lines forming a chevron, each end capped by a small corner.
@@ -334,6 +345,7 @@ namespace Quanotra.Agenda.Widgets
 				pts[1] = GlyphButton.Coord (rect,  7, 16);
 				pts[2] = GlyphButton.Coord (rect, 12, 16);
 				pe.Graphics.DrawLines (pen, pts);
+				pen.Dispose ();
 			}
 
 			// A 12-point outline of the cross, two grid units thick, filled as one polygon.
@@ -356,6 +368,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.Minus)	// -
@@ -369,6 +382,7 @@ namespace Quanotra.Agenda.Widgets
 				path.AddLines (pts);
 				path.CloseFigure ();
 				pe.Graphics.FillPath (brush, path);
+				path.Dispose ();
 			}
 
 			if (this.type == GlyphType.SelectAll ||
@@ -420,7 +434,11 @@ namespace Quanotra.Agenda.Widgets
 					pe.Graphics.DrawRectangle (pen, new Rectangle (rect.X+1, rect.Y+1, rect.Width-3, rect.Height-3));
 					pe.Graphics.DrawRectangle (pen, new Rectangle (rect.X+2, rect.Y+2, rect.Width-5, rect.Height-5));
 				}
+				back.Dispose ();
+				pen.Dispose ();
 			}
+
+			brush.Dispose ();
 		}
 
 		/// <summary>
@@ -443,6 +461,7 @@ namespace Quanotra.Agenda.Widgets
 			Painting.PaintToolGlyph (graphics, rect, this.tool);
 			Pen pen = new Pen(Misc.RealColor(Misc.ColorType.Black));
 			graphics.DrawRectangle (pen, rect);
+			pen.Dispose ();
 		}
 
 		

@@ -215,6 +215,12 @@ namespace Quanotra.Agenda.Widgets
 			// The separator lies on the last header row (y 19 for a 20-pixel header), so the
 			// header keeps its full height above it.
 			pe.Graphics.DrawLine (pen, overall.X, overall.Y+this.headerHeight-1, overall.X+overall.Width, overall.Y+this.headerHeight-1);
+
+			brushBack.Dispose ();
+			brushText.Dispose ();
+			font.Dispose ();
+			format.Dispose ();
+			pen.Dispose ();
 		}
 
 		/// <summary>

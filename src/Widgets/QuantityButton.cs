@@ -98,6 +98,11 @@ namespace Quanotra.Agenda.Widgets
 			{
 				pe.Graphics.DrawRectangle(pen, new Rectangle(rect.X+1, rect.Y+1, rect.Width-3, rect.Height-3));
 			}
+
+			font.Dispose();
+			brush.Dispose();
+			format.Dispose();
+			pen.Dispose();
 		}
 
 		protected override void Dispose(bool disposing)

@@ -40,6 +40,7 @@ namespace Quanotra.Agenda.Widgets
 			{
 				e.Graphics.DrawLine(pen, new Point(0, 0), new Point(0, rect.Height));
 			}
+			pen.Dispose();
 		}
 
 		protected override void Dispose(bool disposing)

@@ -69,6 +69,7 @@ namespace Quanotra.Agenda.Widgets
 
 			SolidBrush brush = new SolidBrush(Misc.RealColor(this.selected?Misc.ColorType.ButtonSelected:Misc.ColorType.ButtonNormalBack));
 			pe.Graphics.FillRectangle(brush, rs);
+			brush.Dispose();
 
 			Painting.PaintToolGlyph(pe.Graphics, rc, this.tool);
 
@@ -90,6 +91,11 @@ namespace Quanotra.Agenda.Widgets
 				pe.Graphics.DrawRectangle(pen, new Rectangle(rc.X+1, rc.Y+1, rc.Width-2, rc.Height-2));
 				pe.Graphics.DrawRectangle(pen, new Rectangle(rc.X+2, rc.Y+2, rc.Width-4, rc.Height-4));
 			}
+
+			brush.Dispose();
+			font.Dispose();
+			format.Dispose();
+			pen.Dispose();
 		}
 
 		protected override void Dispose(bool disposing)

@@ -443,6 +443,8 @@ namespace Quanotra.Agenda.Widgets
 
 			Pen pen = new Pen(Misc.RealColor(Misc.ColorType.Black), this.penWidth);
 			graphics.DrawRectangle(pen, rect.X+this.penWidth/2, rect.Y+this.penWidth/2, rect.Width-this.penWidth, rect.Height-this.penWidth);
+			backgroundBrush.Dispose();
+			pen.Dispose();
 		}
 
 		private void PaintMonths(Graphics graphics, Rectangle rect)
@@ -526,6 +528,11 @@ namespace Quanotra.Agenda.Widgets
 			graphics.DrawRectangle(pen, rect.X, rect.Y, rect.Width-1, rect.Height-1);
 			graphics.DrawLine(pen, rect.X, rect.Y+height, rect.X+rect.Width-1, rect.Y+height);
 			graphics.DrawLine(pen, rect.X, rect.Y+height*2, rect.X+rect.Width-1, rect.Y+height*2);
+
+			backgroundBrush.Dispose();
+			brush.Dispose();
+			format.Dispose();
+			pen.Dispose();
 		}
 
 		private void PaintDays(Graphics graphics, Rectangle rect, Structs.Date monthFirstDay, int offset)
@@ -603,7 +610,9 @@ namespace Quanotra.Agenda.Widgets
 					format.LineAlignment = StringAlignment.Center;
 					format.FormatFlags = StringFormatFlags.NoWrap;
 					graphics.DrawString(t, fo, brush, r, format);
+					format.Dispose();
 				}
+				brush.Dispose();
 			}
 
 			SolidBrush brush2;
@@ -651,6 +660,10 @@ namespace Quanotra.Agenda.Widgets
 				int o = this.penWidth;
 				graphics.DrawRectangle(pen, rect.X+o, rect.Y+o, rect.Width-o*2, rect.Height-o*2);
 			}
+
+			brush2.Dispose();
+			format2.Dispose();
+			pen.Dispose();
 		}
 
 		private void GetDayColors(Structs.Day day, out List<Color> backColors, out Color foreColor, bool isDayNumber)
@@ -773,6 +786,10 @@ namespace Quanotra.Agenda.Widgets
 			//	Retourne la fonte utilisée pour le titre du mois, mémorisée.
 			if (this.fontMonthTitle == null || this.fontMonthTitle.Size != size)
 			{
+				if (this.fontMonthTitle != null)
+				{
+					this.fontMonthTitle.Dispose();
+				}
 				this.fontMonthTitle = new Font("Microsoft Sans Serif", size, FontStyle.Bold);
 			}
 
@@ -784,6 +801,10 @@ namespace Quanotra.Agenda.Widgets
 			//	Retourne la fonte utilisée pour les dows (jour de la semaine) du mois, mémorisée.
 			if (this.fontMonthDow == null || this.fontMonthDow.Size != size)
 			{
+				if (this.fontMonthDow != null)
+				{
+					this.fontMonthDow.Dispose();
+				}
 				this.fontMonthDow = new Font("Microsoft Sans Serif", size, FontStyle.Regular);
 			}
 
@@ -795,6 +816,10 @@ namespace Quanotra.Agenda.Widgets
 			//	Retourne la fonte utilisée pour les nombres (numéro du jour) des jours, mémorisée.
 			if (this.fontDayNumber == null || this.fontDayNumber.Size != size)
 			{
+				if (this.fontDayNumber != null)
+				{
+					this.fontDayNumber.Dispose();
+				}
 				this.fontDayNumber = new Font("Microsoft Sans Serif", size, FontStyle.Bold);
 			}
 
@@ -806,6 +831,10 @@ namespace Quanotra.Agenda.Widgets
 			//	Retourne la fonte utilisée pour les quantités des commandes des jours, mémorisée.
 			if (this.fontDayQuantity == null || this.fontDayQuantity.Size != size)
 			{
+				if (this.fontDayQuantity != null)
+				{
+					this.fontDayQuantity.Dispose();
+				}
 				this.fontDayQuantity = new Font("Microsoft Sans Serif", size, FontStyle.Regular);
 			}
 
@@ -1145,6 +1174,17 @@ namespace Quanotra.Agenda.Widgets
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				// The cached fonts go with the widget.
+				foreach (Font font in new Font[] { this.fontMonthTitle, this.fontMonthDow, this.fontDayNumber, this.fontDayQuantity })
+				{
+					if (font != null)
+					{
+						font.Dispose();
+					}
+				}
 			}
 			base.Dispose(disposing);
 		}
