@@ -242,8 +242,7 @@ namespace Quanotra.Agenda.Tests
 				{
 					for (int x = 0; x < year.Width; x += 5)
 					{
-						Mouse(year, "MouseMove", Args(new Point(x, y)));
-						int hovered = year.Days.FindIndex(d => d.IsMouseHovered);
+						int hovered = Hover(year, new Point(x, y));
 						if (hovered >= 0)
 						{
 							if (!all.ContainsKey(hovered))
