@@ -31,8 +31,8 @@ namespace Quanotra.Agenda
 
 			// Also runs when no file name is given, rebuilding the lists from whatever lines were
 			// last read.
-			File.SettingsInitialiszeArticles();
-			File.SettingsInitialiszeQuantities();
+			File.SettingsInitializeArticles();
+			File.SettingsInitializeQuantities();
 
 			return true;
 		}
@@ -107,12 +107,11 @@ namespace Quanotra.Agenda
 			}
 		}
 
-		private static void SettingsInitialiszeArticles()
+		private static void SettingsInitializeArticles()
 		{
 			File.settingsArticles = new List<Article>();
 
 			int j = 0;
-			int n = 0;
 			foreach ( string letter in File.EnumCharacters )
 			{
 				string line = File.SettingsGet("SELECTION", letter);
@@ -139,8 +138,6 @@ namespace Quanotra.Agenda
 					article.Description = words[0];
 					article.Color = color;
 					File.settingsArticles.Add(article);
-
-					n++;
 				}
 			}
 			
@@ -245,7 +242,7 @@ namespace Quanotra.Agenda
 			}
 		}
 
-		private static void SettingsInitialiszeQuantities()
+		private static void SettingsInitializeQuantities()
 		{
 			File.settingsQuantities = new List<Quantity>();
 
@@ -528,8 +525,7 @@ namespace Quanotra.Agenda
 					int rank = day.CustomerCommand-Day.Command.CustomerCommandFirst;
 					if ( rank >= 0 && rank < File.settingsArticles.Count )
 					{
-						Article letter = File.settingsArticles[rank];
-						article = letter.Letter;
+						article = File.settingsArticles[rank].Letter;
 					
 						// The quantity is stored as its one-character letter; an unknown quantity
 						// is written as "0".
