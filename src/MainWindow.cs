@@ -637,7 +637,7 @@ namespace Quanotra.Agenda
 					}
 					else	// au moins un article ?
 					{
-						int rank = (int)value-1;
+						int rank = value-Tool.CustomerCommandFirst;
 						if ( rank >= File.SettingsArticles.Count )
 						{
 							rank = File.SettingsArticles.Count-1;

@@ -46,12 +46,12 @@ namespace Quanotra.Agenda
 
             for (int i = 0; i < File.SettingsArticles.Count; i++)
             {
-                // Article index i is tool value 1+i, the same numbering as the article values of
-                // Day.Command.
-                MainWindow.Tool tool = (MainWindow.Tool)(1 + i);
+                // Article index i is tool CustomerCommandFirst+i, the same numbering as the article
+                // values of Day.Command.
+                MainWindow.Tool tool = MainWindow.Tool.CustomerCommandFirst + i;
                 if (usedTools.Contains(tool))
                 {
-                    PaintCaption(graphics, bounds, (MainWindow.Tool)(1+i));
+                    PaintCaption(graphics, bounds, tool);
                     bounds.Offset(0, h - 1);
                     // Stops once the next row would reach the bottom edge, and the remaining
                     // articles are dropped.
@@ -80,11 +80,11 @@ namespace Quanotra.Agenda
                 rect.Width-rect.Height, rect.Height);
             // A tool that matches no case keeps text null, and " " + null then draws only a space.
             string text = null;
-            // Tool values 1 to 51 name articles by index tool-1, matching CustomerCommandFirst and
-            // CustomerCommandLast.
-            if ((int)tool >= 1 && (int)tool <= 51)
+            // Tools from CustomerCommandFirst to CustomerCommandLast name articles by index
+            // tool-CustomerCommandFirst.
+            if (tool >= MainWindow.Tool.CustomerCommandFirst && tool <= MainWindow.Tool.CustomerCommandLast)
             {
-                int j = (int)tool - 1;
+                int j = tool - MainWindow.Tool.CustomerCommandFirst;
                 text = File.SettingsArticles[j].NiceDescription;
             }
             else if (tool == MainWindow.Tool.FirmHoliday)

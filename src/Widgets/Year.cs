@@ -241,11 +241,11 @@ namespace Quanotra.Agenda.Widgets
 
 						info.Add("status", status.ToString());
 
-						// Only commands 1 to 51 are article orders. The article rank is
-						// zero-based, so command 1 is article 0.
-						if (!this.isFirm && (int)day.CustomerCommand >= 1 && (int)day.CustomerCommand <= 51)
+						// Only the commands from CustomerCommandFirst to CustomerCommandLast are
+						// article orders. The article rank is zero-based, so the first is article 0.
+						if (!this.isFirm && day.CustomerCommand >= Structs.Day.Command.CustomerCommandFirst && day.CustomerCommand <= Structs.Day.Command.CustomerCommandLast)
 						{
-							int rank = (int)day.CustomerCommand-1;
+							int rank = day.CustomerCommand-Structs.Day.Command.CustomerCommandFirst;
 							string desc = File.GetArticleDescription(rank);
 
 							string command;
@@ -732,9 +732,9 @@ namespace Quanotra.Agenda.Widgets
 			{
 				// An article day registers only its article tool. Its firm and customer marks are
 				// not listed because the article colour hides them.
-				if ((int)day.CustomerCommand >= 1 && (int)day.CustomerCommand <= 51)
+				if (day.CustomerCommand >= Structs.Day.Command.CustomerCommandFirst && day.CustomerCommand <= Structs.Day.Command.CustomerCommandLast)
 				{
-					int rank = (int)day.CustomerCommand-1;
+					int rank = day.CustomerCommand-Structs.Day.Command.CustomerCommandFirst;
 					this.UsedToolsAdd(MainWindow.Tool.CustomerCommandFirst+rank);
 					return;
 				}
@@ -940,10 +940,9 @@ namespace Quanotra.Agenda.Widgets
 
 			MainWindow.Tool tool = this.MainWindow.MainTool;
 			Structs.Day.Command command = Structs.Day.Command.CustomerFree;
-			// Tool values 1 to 51 are article tools and are cast directly to Day.Command. The two
-			// enums must keep the same numbers for articles. Any other tool leaves command at
-			// CustomerFree.
-			if ((int)tool >= 1 && (int)tool <= 51)
+			// Article tools are cast directly to Day.Command. The two enums must keep the same
+			// numbers for articles. Any other tool leaves command at CustomerFree.
+			if (tool >= MainWindow.Tool.CustomerCommandFirst && tool <= MainWindow.Tool.CustomerCommandLast)
 			{
 				command = (Structs.Day.Command)tool;
 			}
