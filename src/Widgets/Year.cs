@@ -84,8 +84,8 @@ namespace Quanotra.Agenda.Widgets
 					this.backgroundColor = value;
 					// Both tints come from the one base colour: a lighter one for the year area
 					// and a separate one for the month tiles.
-					this.backgroundColorYear = Misc.PastelColor(this.backgroundColor, pastelValue1, pastelValue2);
-					this.backgroundColorMonth = Misc.PastelColor(this.backgroundColor, pastelValue1, pastelValue3);
+					this.backgroundColorYear = Misc.PastelColor(this.backgroundColor, pastelSaturation, pastelBrightnessYear);
+					this.backgroundColorMonth = Misc.PastelColor(this.backgroundColor, pastelSaturation, pastelBrightnessMonth);
 					this.Invalidate();
 				}
 			}
@@ -194,11 +194,11 @@ namespace Quanotra.Agenda.Widgets
 				{
 					if (this.daysHilited == 1)
 					{
-						info.Add("status", string.Format("{0} jour sélectionné", this.daysHilited.ToString()));
+						info.Add("status", string.Format("{0} jour sélectionné", this.daysHilited));
 					}
 					else if (this.daysHilited > 1)
 					{
-						info.Add("status", string.Format("{0} jours sélectionnés", this.daysHilited.ToString()));
+						info.Add("status", string.Format("{0} jours sélectionnés", this.daysHilited));
 					}
 				}
 				else
@@ -495,15 +495,15 @@ namespace Quanotra.Agenda.Widgets
 			{
 				brush = new SolidBrush(Misc.RealColor(Misc.ColorType.White));
 			}
-			Font fo = this.GetFontMonthTitle(height*4/10);
+			Font font = this.GetFontMonthTitle(height*4/10);
 			StringFormat format = new StringFormat();
 			format.Alignment = StringAlignment.Center;
 			format.LineAlignment = StringAlignment.Center;
 			format.FormatFlags = StringFormatFlags.NoWrap;
-			graphics.DrawString(monthFirstDay.MonthName, fo, brush, r, format);
+			graphics.DrawString(monthFirstDay.MonthName, font, brush, r, format);
 
 			//	Crée le rectangle pour les noms de jours abrégés.
-			fo = this.GetFontMonthDow(height*4/10);
+			font = this.GetFontMonthDow(height*4/10);
 			int width = this.RealDaySize(rect.Size).Width+this.monthInternalMargin;
 			Rectangle dr = new Rectangle(this.monthExternalMargin+rect.X, rect.Y+height, width, height);
 
@@ -517,7 +517,7 @@ namespace Quanotra.Agenda.Widgets
 				{
 					t = t.Substring(0,1);
 				}
-				graphics.DrawString(t, fo, brush, dr, format);
+				graphics.DrawString(t, font, brush, dr, format);
 				dr.Offset(width, 0);
 			}
 
@@ -604,33 +604,33 @@ namespace Quanotra.Agenda.Widgets
 				{
 					Rectangle r = new Rectangle(rect.X, rect.Y, rect.Width, rect.Height*4/10);
 					int size = System.Math.Min(r.Width, r.Height);
-					Font fo = this.GetFontDayQuantity(size*6/10);
+					Font font = this.GetFontDayQuantity(size*6/10);
 					StringFormat format = new StringFormat();
 					format.Alignment = StringAlignment.Near;  // à gauche
 					format.LineAlignment = StringAlignment.Center;
 					format.FormatFlags = StringFormatFlags.NoWrap;
-					graphics.DrawString(t, fo, brush, r, format);
+					graphics.DrawString(t, font, brush, r, format);
 					format.Dispose();
 				}
 				brush.Dispose();
 			}
 
-			SolidBrush brush2;
+			SolidBrush numberBrush;
 			if (this.Enabled)
 			{
-				brush2 = new SolidBrush(foreColor);
+				numberBrush = new SolidBrush(foreColor);
 			}
 			else
 			{
-				brush2 = new SolidBrush(Misc.RealColor(Misc.ColorType.White));
+				numberBrush = new SolidBrush(Misc.RealColor(Misc.ColorType.White));
 			}
-			int size2 = System.Math.Min(rect.Width, rect.Height);
-			Font fo2 = this.GetFontDayNumber(size2*4/10);
-			StringFormat format2 = new StringFormat();
-			format2.Alignment = StringAlignment.Center;
-			format2.LineAlignment = StringAlignment.Center;
-			format2.FormatFlags = StringFormatFlags.NoWrap;
-			graphics.DrawString(number, fo2, brush2, rect, format2);
+			int numberSize = System.Math.Min(rect.Width, rect.Height);
+			Font numberFont = this.GetFontDayNumber(numberSize*4/10);
+			StringFormat numberFormat = new StringFormat();
+			numberFormat.Alignment = StringAlignment.Center;
+			numberFormat.LineAlignment = StringAlignment.Center;
+			numberFormat.FormatFlags = StringFormatFlags.NoWrap;
+			graphics.DrawString(number, numberFont, numberBrush, rect, numberFormat);
 
 			if (day.IsFirmHoliday)
 			{
@@ -661,8 +661,8 @@ namespace Quanotra.Agenda.Widgets
 				graphics.DrawRectangle(pen, rect.X+o, rect.Y+o, rect.Width-o*2, rect.Height-o*2);
 			}
 
-			brush2.Dispose();
-			format2.Dispose();
+			numberBrush.Dispose();
+			numberFormat.Dispose();
 			pen.Dispose();
 		}
 
@@ -1239,8 +1239,8 @@ namespace Quanotra.Agenda.Widgets
 		private int							monthInternalMargin	= -1;
 		private int							penWidth			= 1;
 
-		private const double pastelValue1 = 0.1;
-		private const double pastelValue2 = 0.63;
-		private const double pastelValue3 = 0.89;
+		private const double pastelSaturation = 0.1;
+		private const double pastelBrightnessYear = 0.63;
+		private const double pastelBrightnessMonth = 0.89;
 	}
 }
