@@ -16,7 +16,7 @@ namespace Quanotra.Agenda
 			double b;
 			// Saturation and value arrive as percentages and are scaled to 0..1; hue stays in
 			// degrees, e.g. (120, 50, 100) gives s=0.5, v=1.0.
-			ConvertHsvToRgb(h, (double) s / 100.0, (double) v / 100.0, out r, out g, out b);
+			ConvertHsvToRgb(h, s / 100.0, v / 100.0, out r, out g, out b);
 			// Each channel is truncated, not rounded, so 0.999 maps to 254 rather than 255.
 			return Color.FromArgb((int) (r*255), (int) (g*255), (int) (b*255));
 		}
@@ -58,16 +58,16 @@ namespace Quanotra.Agenda
 		/// </summary>
 		private static int HexStringToBase10Int(string hex)
 		{
-			int bla = 0;
+			int value = 0;
 			try
 			{
-				bla = Convert.ToInt32(hex, 16);
+				value = Convert.ToInt32(hex, 16);
 			}
 			catch
 			{
-				bla = 0;
+				value = 0;
 			}
-			return bla;
+			return value;
 		}
 
 		/// <summary>
@@ -151,7 +151,7 @@ namespace Quanotra.Agenda
 				// f=0.5.
 				h /= 60;
 
-				double f = h - (double) Math.Floor(h);
+				double f = h - Math.Floor(h);
 				double p = v*(1 - s);
 				double q = v*(1 - s*f);
 				double t = v*(1 - s*(1 - f));
@@ -373,8 +373,7 @@ namespace Quanotra.Agenda
 			else
 			{
 				int result;
-				string p = n;
-				if ( int.TryParse(p, System.Globalization.NumberStyles.Integer, 
+				if ( int.TryParse(n, System.Globalization.NumberStyles.Integer, 
 					System.Globalization.CultureInfo.InvariantCulture, out result) )
 				{
 					return result;

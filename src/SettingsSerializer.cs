@@ -128,8 +128,7 @@ namespace Quanotra.Agenda
 			StackTrace stackTrace = new StackTrace();
 			string asmName = stackTrace.GetFrame(2).GetMethod().DeclaringType.Assembly.GetName().Name;
 			string asmVersion = stackTrace.GetFrame(2).GetMethod().DeclaringType.Assembly.GetName().Version.ToString();
-			string str = asmName + " " + asmVersion;
-			return str;
+			return asmName + " " + asmVersion;
 		}
 
 
@@ -283,9 +282,9 @@ namespace Quanotra.Agenda
 			var dict = new Dictionary<string, DictValue>();
 
 			int lineNumber = 0;
-			foreach (var unused_line in lines)
+			foreach (var rawLine in lines)
 			{
-				string line = unused_line.TrimStart(' ', '\t');
+				string line = rawLine.TrimStart(' ', '\t');
 
 				if (line.Length > 0 && !line.StartsWith("//"))
 				{
