@@ -64,10 +64,10 @@ namespace Quanotra.Agenda
 			this.backColor = Misc.ColorFromName(File.SettingsGet("PARAM", "BackColor"));
 
 			this.showDate = Date.Now;
-			string iso = File.SettingsGet("DATA", "ShowDate");
-			if ( !string.IsNullOrEmpty(iso) )
+			string show = File.SettingsGet("DATA", "ShowDate");
+			if ( !string.IsNullOrEmpty(show) )
 			{
-				this.showDate = Date.FromUI(iso, true);
+				this.showDate = Date.FromUI(show, true);
 			}
 
 			this.expirationDate = new Date();
@@ -939,11 +939,11 @@ namespace Quanotra.Agenda
 
 					if ( b.Quantity == "1" )
 					{
-						tip = string.Format("Introduit {0} article dans chaque jour sélectionné", b.Quantity.ToString());
+						tip = string.Format("Introduit {0} article dans chaque jour sélectionné", b.Quantity);
 					}
 					else
 					{
-						tip = string.Format("Introduit {0} articles dans chaque jour sélectionné", b.Quantity.ToString());
+						tip = string.Format("Introduit {0} articles dans chaque jour sélectionné", b.Quantity);
 					}
 				}
 			}
@@ -1249,7 +1249,7 @@ namespace Quanotra.Agenda
 		void SettingsWindowRestore()
 		{
 			//	Remet les réglages précédents de la fenêtre (position et taille).
-			bool first = false;
+			bool restored = false;
 
 			Point loc;
 			if ( AppSettings.GetPointSettings(MainWindow.settingsMainWindowBounds, "Location", out loc) )
@@ -1259,7 +1259,7 @@ namespace Quanotra.Agenda
 				if ( loc.X > -30000 )
 				{
 					this.Location = loc;
-					first = true;
+					restored = true;
 				}
 			}
 
@@ -1273,7 +1273,7 @@ namespace Quanotra.Agenda
 				}
 			}
 
-			if ( !first )  // pas de réglages ?
+			if ( !restored )  // pas de réglages ?
 			{
 				// Without a saved location, the window is centred on the primary screen.
 				Rectangle bounds = Screen.PrimaryScreen.Bounds;
@@ -1399,9 +1399,9 @@ namespace Quanotra.Agenda
 		//	Génère le bitmap d'une année de l'agenda.
 		bool GenerateBitmap(int dx, int dy, string title, string captionPosition, int captionPercent, string filename)
 		{
-			// The title band is one twentieth of the width. For a 2000×1400 image: titlem = 100,
-			// caption width at 20% = 400, and the days area is asked to fit 1600×1300.
-			int titlem = dx/20;  // marge pour le titre de l'image globale
+			// The title band is one twentieth of the width. For a 2000×1400 image: titleHeight =
+			// 100, caption width at 20% = 400, and the days area is asked to fit 1600×1300.
+			int titleHeight = dx/20;  // marge pour le titre de l'image globale
 			int captionDx = 0;  // largeur du panel des outils
 			if ( captionPercent == 0 )
 			{
@@ -1417,7 +1417,7 @@ namespace Quanotra.Agenda
 
 			Size size;
 			int lineSize;
-			this.year.YearExactSize(new Size(dx-captionDx, dy-titlem), out size, out lineSize);
+			this.year.YearExactSize(new Size(dx-captionDx, dy-titleHeight), out size, out lineSize);
 
 			Bitmap bitmap = new Bitmap(dx, dy);
 			Graphics gfx = Graphics.FromImage(bitmap);
@@ -1427,13 +1427,13 @@ namespace Quanotra.Agenda
 			gfx.FillRectangle(brush, new Rectangle(0, 0, dx, dy));
 
 			//	Entête de l'image, titre.
-			Rectangle titleRectangle = new Rectangle(0, 0, dx-captionDx, titlem);
+			Rectangle titleRectangle = new Rectangle(0, 0, dx-captionDx, titleHeight);
 			if ( captionPosition == "left" )
 			{
 				titleRectangle.Offset(captionDx, 0);
 			}
 			// The font size is 60% of the title band, so 60 for a band of 100.
-			Font font = new Font("Microsoft Sans Serif", titlem*6/10, FontStyle.Bold);
+			Font font = new Font("Microsoft Sans Serif", titleHeight*6/10, FontStyle.Bold);
 			brush = new SolidBrush(Color.Black);
 			StringFormat format = new StringFormat();
 			format.Alignment = StringAlignment.Center;
@@ -1443,7 +1443,7 @@ namespace Quanotra.Agenda
 
 			//	Corps de l'image, les jours.
 			int posx = ((dx-captionDx)-size.Width)/2;
-			Rectangle rect = new Rectangle(posx, titlem, size.Width, size.Height);
+			Rectangle rect = new Rectangle(posx, titleHeight, size.Width, size.Height);
 			if ( captionPosition == "left" )
 			{
 				rect.Offset(captionDx, 0);
@@ -1458,11 +1458,11 @@ namespace Quanotra.Agenda
 				{
 					// The 5-pixel gap keeps the caption from touching the days area, on whichever
 					// side it sits.
-					captionRectangle = new Rectangle(0, titlem, captionDx-5, size.Height);
+					captionRectangle = new Rectangle(0, titleHeight, captionDx-5, size.Height);
 				}
 				else
 				{
-					captionRectangle = new Rectangle(dx-captionDx+5, titlem, captionDx-5, size.Height);
+					captionRectangle = new Rectangle(dx-captionDx+5, titleHeight, captionDx-5, size.Height);
 				}
 				Painting.PaintCaptions(gfx, captionRectangle, this.year.UsedTools);
 			}
@@ -1497,10 +1497,10 @@ namespace Quanotra.Agenda
 				}
 				else
 				{
-					System.Reflection.Assembly v = typeof(Program).Assembly;
+					System.Reflection.Assembly assembly = typeof(Program).Assembly;
 					// Outside ClickOnce the assembly full name has the same shape. Its second
 					// field is split on '=' to keep only the number.
-					string text = v.FullName.Split(',')[1];
+					string text = assembly.FullName.Split(',')[1];
 					return text.Split('=')[1];
 				}
 			}
