@@ -96,8 +96,8 @@ namespace Quanotra.Agenda
 			this.PaintSquares(graphics, tool, selectionMode);
 			this.PaintArrow(graphics);
 
-			IntPtr intPtr = image.GetHicon();
-			Cursor cursor = new Cursor(intPtr);
+			IntPtr iconHandle = image.GetHicon();
+			Cursor cursor = new Cursor(iconHandle);
 			graphics.Dispose();
 			image.Dispose();
 

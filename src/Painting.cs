@@ -297,9 +297,9 @@ namespace Quanotra.Agenda
             // CloseFigure joins the last point back to the first, so the path fills as a closed
             // shape.
             path.CloseFigure();
-            SolidBrush brushP2 = new SolidBrush(color);
-            graphics.FillPath(brushP2, path);
-            brushP2.Dispose();
+            SolidBrush brush = new SolidBrush(color);
+            graphics.FillPath(brush, path);
+            brush.Dispose();
             path.Dispose();
         }
 
@@ -316,9 +316,9 @@ namespace Quanotra.Agenda
             path.AddLines(points);
 
             path.CloseFigure();
-            SolidBrush brushP2 = new SolidBrush(color);
-            graphics.FillPath(brushP2, path);
-            brushP2.Dispose();
+            SolidBrush brush = new SolidBrush(color);
+            graphics.FillPath(brush, path);
+            brush.Dispose();
             path.Dispose();
         }
 
@@ -337,9 +337,9 @@ namespace Quanotra.Agenda
             path.AddLines(points);
 
             path.CloseFigure();
-            SolidBrush brushP2 = new SolidBrush(color);
-            graphics.FillPath(brushP2, path);
-            brushP2.Dispose();
+            SolidBrush brush = new SolidBrush(color);
+            graphics.FillPath(brush, path);
+            brush.Dispose();
             path.Dispose();
         }
 

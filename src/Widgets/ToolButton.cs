@@ -61,35 +61,35 @@ namespace Quanotra.Agenda.Widgets
 		{
 			Rectangle rect = this.ClientRectangle;
 
-			Rectangle rc = new Rectangle (rect.X, rect.Y, rect.Height-1, rect.Height-1);
-			Rectangle rs = new Rectangle (rect.X + rect.Height, rect.Y, rect.Width-rect.Height, rect.Height);
+			Rectangle glyphRect = new Rectangle (rect.X, rect.Y, rect.Height-1, rect.Height-1);
+			Rectangle textRect = new Rectangle (rect.X + rect.Height, rect.Y, rect.Width-rect.Height, rect.Height);
 
 			System.Collections.Generic.List<Color> colors = Painting.ToolColors(this.tool);
-			Painting.PaintFilledRectangle(pe.Graphics, rc, colors);
+			Painting.PaintFilledRectangle(pe.Graphics, glyphRect, colors);
 
 			SolidBrush brush = new SolidBrush(Misc.RealColor(this.selected?Misc.ColorType.ButtonSelected:Misc.ColorType.ButtonNormalBack));
-			pe.Graphics.FillRectangle(brush, rs);
+			pe.Graphics.FillRectangle(brush, textRect);
 			brush.Dispose();
 
-			Painting.PaintToolGlyph(pe.Graphics, rc, this.tool);
+			Painting.PaintToolGlyph(pe.Graphics, glyphRect, this.tool);
 
 			brush = new SolidBrush(Misc.RealColor(Misc.ColorType.Black));
-			Font font = new Font("Microsoft Sans Serif", rs.Height*36/100, selected?FontStyle.Bold:FontStyle.Regular);
+			Font font = new Font("Microsoft Sans Serif", textRect.Height*36/100, selected?FontStyle.Bold:FontStyle.Regular);
 			StringFormat format = new StringFormat();
 			format.Alignment = StringAlignment.Near;
 			format.LineAlignment = StringAlignment.Center;
 			format.FormatFlags = StringFormatFlags.NoWrap;
-			// A leading space keeps the text off the separating line at rs.X-1.
-			pe.Graphics.DrawString(" "+this.Text, font, brush, rs, format);
+			// A leading space keeps the text off the separating line at textRect.X-1.
+			pe.Graphics.DrawString(" "+this.Text, font, brush, textRect, format);
 
 			Pen pen = new Pen(System.Drawing.SystemColors.ControlDarkDark);
 			pe.Graphics.DrawRectangle(pen, new Rectangle(rect.X, rect.Y, rect.Width-1, rect.Height-1));
-			pe.Graphics.DrawLine(pen, rs.X-1, rs.Y, rs.X-1, rs.Height);
+			pe.Graphics.DrawLine(pen, textRect.X-1, textRect.Y, textRect.X-1, textRect.Height);
 			if ( this.selected )
 			{
 				// Two extra inner frames make the selection visible on the colour square.
-				pe.Graphics.DrawRectangle(pen, new Rectangle(rc.X+1, rc.Y+1, rc.Width-2, rc.Height-2));
-				pe.Graphics.DrawRectangle(pen, new Rectangle(rc.X+2, rc.Y+2, rc.Width-4, rc.Height-4));
+				pe.Graphics.DrawRectangle(pen, new Rectangle(glyphRect.X+1, glyphRect.Y+1, glyphRect.Width-2, glyphRect.Height-2));
+				pe.Graphics.DrawRectangle(pen, new Rectangle(glyphRect.X+2, glyphRect.Y+2, glyphRect.Width-4, glyphRect.Height-4));
 			}
 
 			brush.Dispose();
