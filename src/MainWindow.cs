@@ -127,9 +127,9 @@ namespace Quanotra.Agenda
 
 					// CaptionWidth is a percentage such as "25%". The sign is stripped before
 					// parsing. A value of 0 becomes 20 in GenerateBitmap.
-					int captionP = Misc.GetInt(captionWidth.Replace("%", ""));
+					int captionPercent = Misc.GetInt(captionWidth.Replace("%", ""));
 
-					bool saved = GenerateBitmap(dx, dy, headerText, captionPosition, captionP, filename);
+					bool saved = GenerateBitmap(dx, dy, headerText, captionPosition, captionPercent, filename);
 					System.Environment.Exit(saved ? 0 : 1);	// ne pas ouvrir la fenêtre GUI
 				}
 			}
